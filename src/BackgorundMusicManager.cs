@@ -1,0 +1,38 @@
+using System.Runtime.CompilerServices;
+using Jalvizo;
+using UnityEngine;
+
+
+public class BackgorundMusicManager : Singleton<BackgorundMusicManager>
+{
+    public AudioSource audioSource;
+
+    public async void Fade(float value, float duration)
+    {
+        // A silent source is started before fading up, so a fade from zero is audible.
+        if (audioSource.volume == 0)
+        {
+            audioSource.Play();
+        }
+
+        var v = value;
+        var v2 = audioSource.volume;
+        // Step size is fixed from the first frame's deltaTime, so the fade speed depends on that
+        // frame's length rather than on elapsed time.
+        var step = (v2 - v) * Time.deltaTime * duration;
+        while (((v < v2) && (audioSource.volume > v)) || ((v >= v2) && (audioSource.volume < v)))
+        {
+            audioSource.volume = audioSource.volume - step;
+            await Awaiters.NextFrame;
+        }
+
+        // Playback stops only when the target is exactly zero, so lower but nonzero volumes keep
+        // the track running.
+        if (value == 0)
+        {
+            audioSource.Stop();
+        }
+
+
+    }
+}
