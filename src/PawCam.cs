@@ -123,7 +123,7 @@ public class PawCam : Singleton<PawCam>
     /// Pulls the transform back to the nearest point of the bounds box grown by extentsMod; with no
     /// bounds it is left unchanged.
     /// </summary>
-    public void ClampObjectInBounds(Transform transform, float extentsMod)
+    public void ClampObjectInBounds(Transform transform, float extentsMod = 0f)
     {
         if (config?.bounds == null)
         {
