@@ -190,8 +190,8 @@ public static class Scenes
             slotController.image = Make("Icon", slot.transform).AddComponent<Image>();
         }
 
+        var tooltipManager = Make("TooltipManager").AddComponent<TooltipManager>();
         var tooltip = Make("Tooltip", canvas.transform, ui: true);
-        var tooltipManager = tooltip.AddComponent<TooltipManager>();
         tooltipManager.tooltip = (RectTransform)tooltip.transform;
         tooltipManager.label = Make("Label", tooltip.transform).AddComponent<TextMeshProUGUI>();
         tooltipManager.border = Make("Border", tooltip.transform);

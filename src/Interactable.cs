@@ -121,7 +121,7 @@ public class Interactable : MonoBehaviour
             {
                 Singleton<QuestManager>.Instance.fridgeLadder.SetActive(true);
                 Singleton<InventoryManager>.Instance.heldItem = null;
-                Singleton<ResponseManager>.Instance.ShowResponse("This looks just about right. Prepare for the ascent!", ResponseCharacter.Dog);
+                Singleton<ResponseManager>.Instance.ShowResponse("This looks just about right. Prepare for the ascent!", ResponseCharacter.Dog, true);
                 Singleton<QuestManager>.Instance.ladderPlaced = true;
             }
             else

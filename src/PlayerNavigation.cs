@@ -99,17 +99,18 @@ public class PlayerNavigation : MonoBehaviour
         targetDir.y                 = 0;
         var targetRot               = Quaternion.LookRotation(targetDir);
 
-        // Later checks override earlier ones, so only the final match decides the turn speed.
+        // Later checks override earlier ones: sharper turns turn faster, and nearing a corner
+        // decides last.
         rotSpeed = 1;
-
-        if (currentTargetAngle > 50)
-        {
-            rotSpeed = 10;
-        }
 
         if (currentTargetAngle > 30)
         {
             rotSpeed = 2;
+        }
+
+        if (currentTargetAngle > 50)
+        {
+            rotSpeed = 10;
         }
 
         if (distance < 2)
