@@ -24,8 +24,7 @@ public class GlassController : MonoBehaviour
             hasWater = true;
             water.SetActive(true);
             item.sprite = waterIcon;
-            // Sets the GameObject name, not an item display name.
-            item.name = "Glass with water";
+            item.itemName = "Glass with water";
             Singleton<ResponseManager>.Instance.ShowResponse("Fresh and mineral-y, right from the spring! Now for the lemons..", ResponseCharacter.Dog, true);
             Singleton<QuestManager>.Instance.waterGained = true;
         }
@@ -45,7 +44,7 @@ public class GlassController : MonoBehaviour
                 // Accessing .material creates a per-renderer material instance, so other objects
                 // keep their color.
                 r.material.color = lemonadeColor;
-                item.name = "Glass with lemonade";
+                item.itemName = "Glass with lemonade";
             }
         }
     }

@@ -8,7 +8,7 @@ public static class TaskExtensions
         // Rethrowing through ExceptionDispatchInfo keeps the original stack trace, so the
         // coroutine surfaces the real failure rather than an AggregateException wrapper.
         if (task.IsFaulted)
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception).Throw();
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
     }
 
     public static System.Collections.Generic.IEnumerator<T> AsIEnumerator<T>(this System.Threading.Tasks.Task<T> task) where T : class
@@ -17,7 +17,7 @@ public static class TaskExtensions
             yield return null;
 
         if (task.IsFaulted)
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception).Throw();
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
 
         // The result is yielded only after completion, so the last value the coroutine produces is
         // the task's result.

@@ -29,7 +29,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         internal static int frameCount;
-        static MainThreadContext context = new MainThreadContext();
+        internal static MainThreadContext context = new MainThreadContext();
         static readonly HashSet<Assembly> initialized = new HashSet<Assembly>();
 
         /// <summary>

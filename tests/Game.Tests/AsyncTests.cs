@@ -1,3 +1,9 @@
+using System;
+using System.Collections;
+using System.Threading;
+using System.Threading.Tasks;
+using Jalvizo;
+using UnityAsyncAwaitUtil;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -76,5 +82,64 @@ public class AsyncTests
         open = true;
         Host.Frame();
         Assert.Equal("until", steps[2]);
+    }
+
+    [Fact]
+    public void MimicTransformFollowsAndFloatComparesWithinMargins()
+    {
+        var target = new GameObject("Target").transform;
+        new GameObject("Follower").AddComponent<MimicTransform>().target = target;
+        target.position = new Vector3(1f, 2f, 3f);
+        target.eulerAngles = new Vector3(0f, 90f, 0f);
+        Host.Frame();
+        var follower = UnityEngine.Object.FindObjectOfType<MimicTransform>().transform;
+        Assert.Equal(target.position.ToString(), follower.position.ToString());
+        Assert.Equal(target.eulerAngles.ToString(), follower.eulerAngles.ToString());
+
+        Assert.True(Float.Equals(0.5f, 0.50000006f));
+        Assert.False(Float.Equals(1f, 1.0000001f));
+        Assert.True(Float.VectorEquals(Vector3.zero, new Vector3(0.00005f, 0.00005f, 0.00005f)));
+        Assert.False(Float.VectorEquals(Vector3.zero, new Vector3(0.00007f, 0.00007f, 0.00007f)));
+    }
+
+    [Fact]
+    public void TasksAndThreadsMeetTheFrameLoop()
+    {
+        int? background = null, back = null;
+        async void Hop()
+        {
+            await new WaitForBackgroundThread();
+            background = Thread.CurrentThread.ManagedThreadId;
+            await Awaiters.NextFrame;
+            back = Thread.CurrentThread.ManagedThreadId;
+        }
+        Host.Frame();
+        Hop();
+        for (var i = 0; i < 500 && back == null; i++)
+        {
+            Thread.Sleep(1);
+            Host.Frame();
+        }
+        Assert.NotEqual(SyncContextUtil.UnityThreadId, background);
+        Assert.Equal(SyncContextUtil.UnityThreadId, back);
+
+        var task = new TaskCompletionSource<string>();
+        var done = false;
+        IEnumerator Run()
+        {
+            yield return ((Task)task.Task).AsIEnumerator();
+            done = true;
+        }
+        AsyncCoroutineRunner.Instance.StartCoroutine(Run());
+        Host.RunSeconds(0.5f);
+        Assert.False(done);
+        task.SetResult("cake");
+        Host.Frame();
+        Assert.True(done);
+
+        var result = task.Task.AsIEnumerator();
+        Assert.True(result.MoveNext());
+        Assert.Equal("cake", result.Current);
+        Assert.Throws<TimeoutException>(() => Task.FromException(new TimeoutException()).AsIEnumerator().MoveNext());
     }
 }

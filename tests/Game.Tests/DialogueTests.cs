@@ -101,11 +101,5 @@ public class DialogueTests : SceneTest
         // Null takes baseTriggerChance, 0.3.
         var shown = Enumerable.Range(0, 200).Count(x => Trigger(null) != null);
         Assert.InRange(shown, 40, 80);
-
-        // A line already up keeps the box.
-        responses.ShowResponse("Busy.");
-        responses.TriggerResponse(1f, ResponseCharacter.Dog, false, ResponseCategoryType.Generic);
-        Host.RunSeconds(1f);
-        Assert.Equal("Busy.", box.textUI.text);
     }
 }

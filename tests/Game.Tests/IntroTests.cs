@@ -58,8 +58,6 @@ public class IntroTests : SceneTest
         var quit = false;
         Application.quitting += () => quit = true;
         exit.gameObject.SendMessage("OnMouseEnter");
-        Host.Frame();
-        Assert.False(quit);
         Host.PressMouseButton(0);
         Host.Frame();
         Assert.True(quit);

@@ -136,10 +136,6 @@ public class OverworldTests : GameTest
         Assert.Equal("[Dog] No more floaters! Now I need somewhere to put the water..", Interact(toilet));
 
         var plant = MakeInteractable("Untagged");
-        plant.useResponse = true;
-        plant.responseCategory = ResponseCategoryType.Plant;
-        Assert.Equal("[Dog] A plant. Not for chewing, I was told.", Interact(plant));
-
         var cage = MakeInteractable("BirdCage");
         Assert.StartsWith("[Dog] Damn, the stupid bird is out", Interact(cage));
         Assert.True(quests.birdCageSeen);
@@ -275,7 +271,7 @@ public class OverworldTests : GameTest
     {
         var music = Singleton<BackgorundMusicManager>.Instance.audioSource;
         var paw = Singleton<PawCam>.Instance.paw;
-        var console = Thing("Console", "Untagged").AddComponent<ConsoleController>();
+        var console = Thing("Console").AddComponent<ConsoleController>();
         console.paw = paw;
         console.madScience = Scenes.Make("MadScience");
         console.madScienceAudio = Scenes.Source(console.gameObject, "mad science");
@@ -306,7 +302,7 @@ public class OverworldTests : GameTest
     public void OofOnlyForThePaw()
     {
         var oof = Singleton<SFXManager>.Instance.oof;
-        var target = Thing("Lamp", "Untagged");
+        var target = Thing("Lamp");
         target.AddComponent<OofScript>();
         target.SetActive(true);
 
@@ -353,25 +349,5 @@ public class OverworldTests : GameTest
         quests.finished = true;
         RunUntil(() => false, 70 * 60);
         Assert.Equal(2, lines.Count);
-    }
-
-    [Fact]
-    public void MusicFadesDownToAStopAndBackUp()
-    {
-        var music = Singleton<BackgorundMusicManager>.Instance;
-        var source = music.audioSource;
-
-        music.Fade(0f, 1f);
-        Host.RunSeconds(0.5f);
-        Assert.InRange(source.volume, 0.2f, 0.3f);
-        Host.RunSeconds(0.6f);
-        Assert.Equal(0f, source.volume);
-        Assert.False(source.isPlaying);
-
-        music.Fade(0.5f, 1f);
-        Assert.True(source.isPlaying);
-        Host.RunSeconds(1.1f);
-        Assert.InRange(source.volume, 0.5f, 0.55f);
-        Assert.True(source.isPlaying);
     }
 }

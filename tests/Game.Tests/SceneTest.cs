@@ -69,7 +69,7 @@ public abstract class GameTest : SceneTest
     /// <summary>
     /// An inactive object with a box collider and a renderer, for the test to finish and activate.
     /// </summary>
-    protected static GameObject Thing(string name, string tag, Vector3 position = default, Transform parent = null)
+    protected static GameObject Thing(string name, string tag = "Untagged", Vector3 position = default, Transform parent = null)
     {
         var thing = Scenes.Make(name, parent, false);
         thing.tag = tag;
@@ -79,9 +79,9 @@ public abstract class GameTest : SceneTest
         return thing;
     }
 
-    protected static Item MakeItem(string tag, bool allowInOverworld = true, Vector3 position = default, Transform parent = null)
+    protected static Item MakeItem(string tag, bool allowInOverworld = true, Vector3 position = default)
     {
-        var thing = Thing(tag, tag, position, parent);
+        var thing = Thing(tag, tag, position);
         var item = thing.AddComponent<Item>();
         item.itemName = tag;
         item.sprite = new Sprite();
@@ -91,9 +91,9 @@ public abstract class GameTest : SceneTest
         return item;
     }
 
-    protected static Interactable MakeInteractable(string tag, Vector3 position = default)
+    protected static Interactable MakeInteractable(string tag)
     {
-        var interactable = Thing(tag, tag, position).AddComponent<Interactable>();
+        var interactable = Thing(tag, tag).AddComponent<Interactable>();
         interactable.aaa = interactable.GetComponent<MeshRenderer>();
         interactable.gameObject.SetActive(true);
         return interactable;
