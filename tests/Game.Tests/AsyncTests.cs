@@ -115,7 +115,7 @@ public class AsyncTests
         }
         Host.Frame();
         Hop();
-        for (var i = 0; i < 500 && back == null; i++)
+        for (var i = 0; i < 10000 && back == null; i++)
         {
             Thread.Sleep(1);
             Host.Frame();

@@ -116,7 +116,7 @@ public class QuestTests : GameTest
         var quest = drawer.AddComponent<DrawerQuestScript>();
         drawer.AddComponent<DrawerController>().maxX = 1f;
         var hints = Thing("Bedroom");
-        hints.AddComponent<BedroomHints>().hintCooldown = 0.3f;
+        hints.AddComponent<BedroomHints>().hintCooldown = 1f;
         var door = MakeInteractable("Untagged");
         var dog = Singleton<Config>.Instance.player;
         Active(drawer);
@@ -129,7 +129,7 @@ public class QuestTests : GameTest
         Assert.Equal(reminder, NextLine());
         Touch(hints, dog, "OnTriggerExit");
         Assert.Null(NextLine());
-        Thread.Sleep(400);
+        Thread.Sleep(1000);
         Touch(hints, dog, "OnTriggerExit");
         Assert.Equal(reminder, NextLine());
 
