@@ -135,9 +135,8 @@ public static class Scenes
 
         var ground = Make("Ground");
         ground.layer = LayerMask.NameToLayer("Ground");
-        var groundCollider = ground.AddComponent<BoxCollider>();
-        groundCollider.center = new Vector3(0f, -0.5f, 0f);
-        groundCollider.size = new Vector3(100f, 1f, 100f);
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
 
         var config = Make("Config").AddComponent<Config>();
         config.highlightMaterial = new Material { color = new Color(1f, 0.8f, 0f) };

@@ -6,7 +6,6 @@ public class Outline : MonoBehaviour
 {
     public enum Mode
     {
-        OutlineAll,
         OutlineVisible,
     }
 

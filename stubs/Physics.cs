@@ -17,10 +17,9 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        public override Bounds bounds => new Bounds(transform.position + transform.rotation * center, size);
+        public override Bounds bounds => new Bounds(transform.position, size);
     }
 
     [Flags]

@@ -38,7 +38,10 @@ public class YieldAwaiter : INotifyCompletion
         this.instruction = instruction;
     }
 
-    public bool IsCompleted { get; private set; }
+    public bool IsCompleted
+    {
+        get { return false; }
+    }
 
     public YieldAwaiter GetAwaiter()
     {
@@ -70,7 +73,6 @@ public class YieldAwaiter : INotifyCompletion
     IEnumerator Wait(Action continuation)
     {
         yield return instruction;
-        IsCompleted = true;
         continuation();
     }
 }
