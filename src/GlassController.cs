@@ -37,6 +37,7 @@ public class GlassController : MonoBehaviour
             Singleton<QuestManager>.Instance.lemonadeMade = true;
 
             collider.gameObject.SetActive(false);
+            Singleton<InventoryManager>.Instance.heldItem = null;
             item.sprite = lemonadeIcon;
 
             foreach (var r in renderers)

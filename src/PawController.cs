@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Jalvizo;
 
@@ -58,11 +59,12 @@ public class PawController : Singleton<PawController>
     {
         var nearby = Physics.OverlapSphere(pawRigidbody.transform.position, snapRadius, LayerMask.GetMask("Grabbable"));
 
-        // Only the first overlap is used, which need not be the closest. Each Grabbable layer
-        // object must have a Grabbable component.
+        // The overlap nearest the paw is used. Each Grabbable layer object must have a Grabbable
+        // component.
         if (nearby != null && nearby.Length > 0)
         {
-            var grabbable       = nearby[0].GetComponent<Grabbable>();
+            var closest         = nearby.OrderBy(x => Vector3.Distance(x.transform.position, pawRigidbody.transform.position)).First();
+            var grabbable       = closest.GetComponent<Grabbable>();
 
             if (!grabbable.active)
             {
@@ -74,7 +76,7 @@ public class PawController : Singleton<PawController>
                 grabbable.outlineActive = true;
             }
 
-            return nearby[0];
+            return closest;
         }
 
         return null;

@@ -216,26 +216,35 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Steps a coroutine to its next wait; a nested IEnumerator runs inside it.
+        /// Steps a coroutine to its next wait; a nested IEnumerator runs inside it. A step that
+        /// throws ends the coroutine.
         /// </summary>
         internal static void Advance(Coroutine coroutine)
         {
-            while (coroutine.stack.Count > 0)
+            try
             {
-                var routine = coroutine.stack.Peek();
-                if (!routine.MoveNext())
+                while (coroutine.stack.Count > 0)
                 {
-                    coroutine.stack.Pop();
-                    continue;
+                    var routine = coroutine.stack.Peek();
+                    if (!routine.MoveNext())
+                    {
+                        coroutine.stack.Pop();
+                        continue;
+                    }
+                    var current = routine.Current;
+                    if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                    {
+                        coroutine.stack.Push(nested);
+                        continue;
+                    }
+                    coroutine.Wait(current);
+                    return;
                 }
-                var current = routine.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
-                {
-                    coroutine.stack.Push(nested);
-                    continue;
-                }
-                coroutine.Wait(current);
-                return;
+            }
+            catch
+            {
+                coroutines.Remove(coroutine);
+                throw;
             }
             coroutines.Remove(coroutine);
         }

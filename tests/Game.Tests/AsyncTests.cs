@@ -125,12 +125,12 @@ public class AsyncTests
 
         var task = new TaskCompletionSource<string>();
         var done = false;
-        IEnumerator Run()
+        IEnumerator Run(Task waited)
         {
-            yield return ((Task)task.Task).AsIEnumerator();
+            yield return waited.AsIEnumerator();
             done = true;
         }
-        AsyncCoroutineRunner.Instance.StartCoroutine(Run());
+        AsyncCoroutineRunner.Instance.StartCoroutine(Run(task.Task));
         Host.RunSeconds(0.5f);
         Assert.False(done);
         task.SetResult("cake");
@@ -140,6 +140,11 @@ public class AsyncTests
         var result = task.Task.AsIEnumerator();
         Assert.True(result.MoveNext());
         Assert.Equal("cake", result.Current);
-        Assert.Throws<TimeoutException>(() => Task.FromException(new TimeoutException()).AsIEnumerator().MoveNext());
+
+        // A faulted task's own exception ends the coroutine waiting on it.
+        done = false;
+        Assert.Throws<TimeoutException>(() => AsyncCoroutineRunner.Instance.StartCoroutine(Run(Task.FromException(new TimeoutException()))));
+        Host.Frame();
+        Assert.False(done);
     }
 }

@@ -75,6 +75,8 @@ public class QuestTests : GameTest
     public void ThePawGrabsTheNearestGrabbableAndLetsGo()
     {
         var shelf = PawShelf();
+        var cup = MakeItem("Cup", position: new Vector3(5.6f, 2f, 4.5f));
+        cup.grabbable.interactable = shelf;
         var lemon = MakeItem("Lemon", position: new Vector3(5f, 2f, 4.5f));
         lemon.grabbable.isLemon = true;
         lemon.grabbable.interactable = shelf;
@@ -86,7 +88,7 @@ public class QuestTests : GameTest
 
         Host.Frame();
         Assert.True(lemon.grabbable.outline.enabled);
-        Assert.False(sock.grabbable.outline.enabled);
+        Assert.False(sock.grabbable.outline.enabled || cup.grabbable.outline.enabled);
         Host.PressMouseButton(0);
         Host.Frame();
         Assert.Same(lemon.rigidbody, paw.GetComponent<FixedJoint>().connectedBody);
@@ -205,7 +207,9 @@ public class QuestTests : GameTest
         Assert.Equal("Glass with water", glass.item.itemName);
         Assert.Same(glass.waterIcon, glass.item.sprite);
 
+        inventory.heldItem = lemon;
         Touch(glass.gameObject, lemon.gameObject);
+        Assert.Null(inventory.heldItem);
         Assert.Equal("Glass with lemonade", glass.item.itemName);
         Assert.True(quests.lemonadeMade);
         Assert.False(lemon.gameObject.activeSelf);
