@@ -7,8 +7,13 @@ public class BackgorundMusicManager : Singleton<BackgorundMusicManager>
 {
     public AudioSource audioSource;
 
+    // Counts the fades started; a newer fade ends an older one.
+    private int fades;
+
     public async void Fade(float value, float duration)
     {
+        var fade = ++fades;
+
         // A silent source is started before fading up, so a fade from zero is audible.
         if (audioSource.volume == 0)
         {
@@ -20,15 +25,15 @@ public class BackgorundMusicManager : Singleton<BackgorundMusicManager>
         // Step size is fixed from the first frame's deltaTime, so the fade speed depends on that
         // frame's length rather than on elapsed time.
         var step = (v2 - v) * Time.deltaTime * duration;
-        while (((v < v2) && (audioSource.volume > v)) || ((v >= v2) && (audioSource.volume < v)))
+        while (fade == fades && (((v < v2) && (audioSource.volume > v)) || ((v >= v2) && (audioSource.volume < v))))
         {
             audioSource.volume = audioSource.volume - step;
             await Awaiters.NextFrame;
         }
 
         // Playback stops only when the target is exactly zero, so lower but nonzero volumes keep
-        // the track running.
-        if (value == 0)
+        // the track running, and not once a newer fade has taken over.
+        if (value == 0 && fade == fades)
         {
             audioSource.Stop();
         }

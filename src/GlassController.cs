@@ -18,8 +18,8 @@ public class GlassController : MonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        // Water only counts while the source is clean and has no poop.
-        if (collider.tag == "Water" && waterController.isClean && !waterController.hasPoop)
+        // Water only counts while the source is clean and has no poop, and not once it is lemonade.
+        if (!hasLemonade && collider.tag == "Water" && waterController.isClean && !waterController.hasPoop)
         {
             hasWater = true;
             water.SetActive(true);

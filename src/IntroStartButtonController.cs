@@ -29,11 +29,11 @@ public class IntroStartButtonController : MonoBehaviour
         {
             GetComponent<Renderer>().material.color = highlightColor;
 
-            // Each new click calls StartIntroDialogue again; a second click starts a second
-            // sequence alongside the first.
+            // Only the first click starts the intro; the button stops answering after it.
             if (Input.GetMouseButtonDown(0))
             {
                 Singleton<IntroManager>.Instance.StartIntroDialogue();
+                enabled = false;
             }
         }
         else

@@ -152,6 +152,12 @@ public class PawController : Singleton<PawController>
             Singleton<InventoryManager>.Instance.heldItem = null;
         }
 
+        // A lemon may spin again once let go.
+        if (fixedJoint.connectedBody.GetComponent<Grabbable>()?.isLemon == true)
+        {
+            fixedJoint.connectedBody.constraints = RigidbodyConstraints.None;
+        }
+
         // The joint is destroyed rather than disabled; TryCreateFixedJoint makes a new one on the
         // next grab.
         Destroy(fixedJoint);

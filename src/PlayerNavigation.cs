@@ -47,7 +47,8 @@ public class PlayerNavigation : MonoBehaviour
                 // Cleared so the next block takes the first corner of the new path.
                 currentTarget           = null;
 
-                animationController.ToggleWalking(true);
+                // Walks only when a path was found.
+                animationController.ToggleWalking(waypoints.Count != 0);
             }
         }
 

@@ -43,7 +43,7 @@ public class ResponseUIController : MonoBehaviour
         }
         // Reveals one more character per tick, textSpeed being seconds per tick. Example: 20
         // characters at 0.05 take one second, then lingerTime before hiding.
-        textUI.text = desiredText.Substring(0, textUI.text.Length + 1);
+        textUI.text = desiredText.Substring(0, Mathf.Min(textUI.text.Length + 1, desiredText.Length));
         if (textUI.text == desiredText)
         {
             CancelInvoke(nameof(UpdateText));

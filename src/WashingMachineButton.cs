@@ -9,9 +9,9 @@ public class WashingMachineButton : MonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        // Needs a paw, the door within 5 degrees of closed (localEulerAngles reads 0 to 360) and
-        // every ingredient inside.
-        if (!washed && collider.tag == "Paw" && (door.transform.localEulerAngles.z <= 5f) && washQuestScript.WashReady)
+        // Needs a paw, the door within 5 degrees of closed about its hinge axis x (either side of
+        // 0) and every ingredient inside.
+        if (!washed && collider.tag == "Paw" && (door.transform.localEulerAngles.x <= 5f || door.transform.localEulerAngles.x >= 355f) && washQuestScript.WashReady)
         {
             StartWash();
         }

@@ -1,5 +1,6 @@
 // A plain stand-in for Unity's navigation, written for these scripts; it is not the real engine.
-// There is no navmesh: every point lies on it, paths are straight and obstacles are not simulated.
+// There is no navmesh: every point lies on it, paths are straight and obstacles are not simulated;
+// a disabled agent finds no path.
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -26,10 +27,14 @@ namespace UnityEngine.AI
         public float radius { get; set; } = 0.5f;
 
         /// <summary>
-        /// The straight path from the agent to the target.
+        /// The straight path from the agent to the target, or no corners from a disabled agent.
         /// </summary>
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
+            if (!enabled)
+            {
+                return false;
+            }
             path.corners = new[] { transform.position, targetPosition };
             return true;
         }

@@ -74,7 +74,10 @@ public class IntroTests : SceneTest
         Host.Frame();
         Host.RunUntil(() => start.gameObject.activeSelf);
 
+        // A second click does nothing.
         start.gameObject.SendMessage("OnMouseEnter");
+        Host.PressMouseButton(0);
+        Host.Frame();
         Host.PressMouseButton(0);
         Assert.True(RunUntil(() => !intro.title.activeSelf));
         Assert.False(intro.buttons.activeSelf);

@@ -26,7 +26,13 @@ public class OverworldTests : GameTest
     {
         var animator = dog.GetComponent<Animator>();
         var target = GroundUnder(new Vector3(1400f, 200f, 0f));
+        var agent = dog.GetComponent<UnityEngine.AI.NavMeshAgent>();
 
+        // No walking where no path is found.
+        agent.enabled = false;
+        Click(new Vector3(1400f, 200f, 0f));
+        Assert.False(animator.GetBool("StartWalk"));
+        agent.enabled = true;
         Click(new Vector3(1400f, 200f, 0f));
         Assert.True(animator.GetBool("StartWalk"));
         Assert.False(animator.GetBool("StopWalk"));
@@ -341,7 +347,7 @@ public class OverworldTests : GameTest
         // With every step done but the table, only its hint is left.
         quests.ladderPlaced = quests.birdCagePicked = quests.waterGained = quests.toiletCleaned = true;
         quests.lemonsGained = quests.lemonadeMade = quests.milkGained = quests.flourGained = true;
-        quests.doughMade = quests.cakeGained = true;
+        quests.doughMade = quests.doughBowlGained = quests.cakeGained = true;
         Host.RunSeconds(55f, 0.25f);
         Assert.True(RunUntil(() => lines.Count == 2, 600));
         Assert.Equal("[Dog] I should put both the items onto the bar table to be ready for the humans return", lines[1]);

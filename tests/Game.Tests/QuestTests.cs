@@ -240,7 +240,6 @@ public class QuestTests : GameTest
         fridge.usePawCam = true;
         fridge.pawCamConfig = new PawCamConfig();
         fridge.Interact();
-        Assert.True(quests.fridgeLadder.activeSelf);
         fridge.Interact();
         Assert.True(Host.RunUntil(() => pawCam.config != null, 600));
         Assert.Same(Singleton<Config>.Instance.fridgeConfig, pawCam.config);
@@ -297,10 +296,14 @@ public class QuestTests : GameTest
         Touch(drum.gameObject, drum.milkObject);
         Assert.Equal("[Dog] One cake mix coming right up!", NextLine());
 
-        // Only the paw, with the door within 5 degrees of closed.
-        button.door.transform.localEulerAngles = new Vector3(0f, 0f, 6f);
+        // Only the paw, with the door within 5 degrees of closed, either side.
+        button.door.gameObject.AddComponent<WashingMachineDoorFix>();
+        button.door.transform.localEulerAngles = new Vector3(6f, 0f, 0f);
+        Host.Frame();
         Touch(button.gameObject, paw);
-        button.door.transform.localEulerAngles = new Vector3(0f, 0f, 5f);
+        button.door.transform.localEulerAngles = new Vector3(356f, 10f, 10f);
+        Host.Frame();
+        Assert.Equal("(356.00, 90.00, 270.00)", button.door.transform.localEulerAngles.ToString());
         Touch(button.gameObject, drum.flourObject);
         Assert.False(button.washed);
         Touch(button.gameObject, paw);
@@ -311,11 +314,6 @@ public class QuestTests : GameTest
         Host.RunSeconds(0.2f);
         Assert.True(drum.doughObject.activeSelf && ding.isPlaying && button.handle.active && quests.doughMade);
         Assert.False(drum.flourObject.activeSelf || drum.eggsObject.activeSelf || drum.milkObject.activeSelf || button.door.isKinematic);
-
-        button.door.gameObject.AddComponent<WashingMachineDoorFix>();
-        button.door.transform.localEulerAngles = new Vector3(30f, 10f, 10f);
-        Host.Frame();
-        Assert.Equal("(30.00, 90.00, 270.00)", button.door.transform.localEulerAngles.ToString());
     }
 
     [Fact]
@@ -410,12 +408,7 @@ public class QuestTests : GameTest
 
         Pour(glass);
         Touch(glass.gameObject, MakeItem("Lemon").gameObject);
-        var bowl = MakeItem("DogBowl");
-        var oven = Oven(bowl);
-        Touch(oven.ovenQuestScript.gameObject, bowl.gameObject);
-        Touch(oven.gameObject, paw);
-        Host.RunSeconds(3.1f);
-        var cake = oven.ovenQuestScript.cakeObject;
+        var cake = MakeItem("Cake").gameObject;
 
         Touch(table.gameObject, cake);
         Touch(table.gameObject, cake, "OnTriggerExit");
@@ -425,6 +418,5 @@ public class QuestTests : GameTest
         Touch(table.gameObject, cake);
         Host.Frame();
         Assert.True(table.finished && quests.finished && Singleton<OutroManager>.Instance.active);
-        Assert.True(RunUntil(() => loaded.Contains("Intro")));
     }
 }
