@@ -20,12 +20,11 @@ public class BackgorundMusicManager : Singleton<BackgorundMusicManager>
             audioSource.Play();
         }
 
-        var v = value;
-        var v2 = audioSource.volume;
+        var startVolume = audioSource.volume;
         // Step size is fixed from the first frame's deltaTime, so the fade speed depends on that
         // frame's length rather than on elapsed time.
-        var step = (v2 - v) * Time.deltaTime * duration;
-        while (fade == fades && (((v < v2) && (audioSource.volume > v)) || ((v >= v2) && (audioSource.volume < v))))
+        var step = (startVolume - value) * Time.deltaTime * duration;
+        while (fade == fades && (((value < startVolume) && (audioSource.volume > value)) || ((value >= startVolume) && (audioSource.volume < value))))
         {
             audioSource.volume = audioSource.volume - step;
             await Awaiters.NextFrame;

@@ -29,28 +29,26 @@ public class InventoryManager : Singleton<InventoryManager>
         // otherwise only the field changes.
         set
         {
-            Item newVal = value;
-
             if (Singleton<PawCam>.Instance.IsActive)
             {
                 if (heldItem != null)
                 {
                     heldItem.gameObject.SetActive(false);
 
-                    if (newVal == null)
+                    if (value == null)
                     {
                         Singleton<PawController>.Instance.Unsnap();
                     }
                 }
                 
-                if (newVal != null)
+                if (value != null)
                 {
-                    newVal.gameObject.SetActive(true);
-                    Singleton<PawController>.Instance.SnapItem(newVal);
+                    value.gameObject.SetActive(true);
+                    Singleton<PawController>.Instance.SnapItem(value);
                 }
             }
 
-            heldItem = newVal;
+            heldItem = value;
         }
     }
 

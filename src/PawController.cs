@@ -88,9 +88,8 @@ public class PawController : Singleton<PawController>
     /// </summary>
     private void Snap(Collider collider)
     {
-        var grabbableCollider       = collider;
-        var grabbable               = grabbableCollider.GetComponent<Grabbable>();
-        var item                    = grabbableCollider.GetComponent<Item>();
+        var grabbable               = collider.GetComponent<Grabbable>();
+        var item                    = collider.GetComponent<Item>();
 
         Singleton<SFXManager>.Instance.pawGrab.Play();
         TryCreateFixedJoint();
@@ -110,7 +109,7 @@ public class PawController : Singleton<PawController>
         if (grabbable.isLemon)
         {
             // Lemons are kept from spinning while held.
-            grabbableCollider.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+            collider.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
             if (!Singleton<QuestManager>.Instance.lemonsGained)
             {
                 Singleton<ResponseManager>.Instance.ShowResponse("I know what to do when life gives you lemons.. but what about \"lemons\"?", ResponseCharacter.Dog, true);
