@@ -17,11 +17,11 @@ public class ConsoleController : MonoBehaviour
         Singleton<PawCam>.Instance.ActiveChanged += OnPawCamActiveChanged;
     }
 
-    void OnPawCamActiveChanged(bool obj)
+    void OnPawCamActiveChanged(bool value)
     {
         // Leaving the paw view always hides the effect and restores the music, whether or not the
         // paw toggled it.
-        if (!obj)
+        if (!value)
         {
             madScience.SetActive(false);
             Singleton<BackgorundMusicManager>.Instance.Fade(volume, 1);

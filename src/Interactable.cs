@@ -232,8 +232,8 @@ public class Interactable : MonoBehaviour
     private void AddHighlightMaterial()
     {
 
-        var materials = transform.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer renderer in materials)
+        var renderers = transform.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer renderer in renderers)
         {
             // Two materials means already highlighted and zero means nothing to copy, so only
             // single-material renderers gain the highlight as a second slot.
@@ -256,8 +256,8 @@ public class Interactable : MonoBehaviour
     }
     private void RemoveHighlightMaterial()
     {
-        var materials = transform.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer renderer in materials)
+        var renderers = transform.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer renderer in renderers)
         {
             // Only renderers carrying extra materials are cut back to their first one, so running
             // this twice changes nothing.
