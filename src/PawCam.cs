@@ -62,7 +62,7 @@ public class PawCam : Singleton<PawCam>
     {
         // Exit input is ignored while the camera is transitioning, so a close-up can't end halfway
         // through a move.
-        if (IsActive && !Jalvizo.Singleton<CameraController>.Instance.Transitioning)
+        if (IsActive && !Singleton<CameraController>.Instance.Transitioning)
         {
             if (Input.GetKeyDown(KeyCode.Escape) || Input.GetMouseButtonDown(2))
             {
@@ -116,7 +116,7 @@ public class PawCam : Singleton<PawCam>
         IsActive        = false;
 
         // Main camera is reset only after the paw state is cleared.
-        Jalvizo.Singleton<CameraController>.Instance.ResetPosition(true);
+        Singleton<CameraController>.Instance.ResetPosition(true);
     }
 
     /// <summary>
