@@ -116,7 +116,7 @@ public class QuestManager : Singleton<QuestManager>
             hints.Add("I need to mix the ingredients somehow. What spins fast enough and would do the job I wonder..");
         }
 
-        if (doughMade && !doughBowlGained)
+        if (doughMade && doughBowlGained && !cakeGained)
         {
             hints.Add("I think my bowls in the living room");
         }

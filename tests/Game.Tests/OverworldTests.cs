@@ -344,13 +344,13 @@ public class OverworldTests : GameTest
             "[Dog] I think we have something flour-like in the bathroom",
         });
 
-        // With every step done but the table, only its hint is left.
+        // With every step done but the cake, only the bowl hint is left.
         quests.ladderPlaced = quests.birdCagePicked = quests.waterGained = quests.toiletCleaned = true;
         quests.lemonsGained = quests.lemonadeMade = quests.milkGained = quests.flourGained = true;
-        quests.doughMade = quests.doughBowlGained = quests.cakeGained = true;
+        quests.doughMade = quests.doughBowlGained = true;
         Host.RunSeconds(55f, 0.25f);
         Assert.True(RunUntil(() => lines.Count == 2, 600));
-        Assert.Equal("[Dog] I should put both the items onto the bar table to be ready for the humans return", lines[1]);
+        Assert.Equal("[Dog] I think my bowls in the living room", lines[1]);
 
         quests.finished = true;
         RunUntil(() => false, 70 * 60);
